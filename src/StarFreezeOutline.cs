@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class StarFreezeOutline : MonoBehaviour
+{
+	void Start()
+	{
+		
+	}
+	
+	void Update()
+	{
+		Star Star = transform.parent.GetComponent<Star>();
+		Color Color = light.color;
+		light.color = Color;
+		light.range = Star.Radius * Star.FreezeRadiusMultiplier * 2;
+	}
+}
