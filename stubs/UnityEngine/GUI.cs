@@ -13,6 +13,7 @@ namespace UnityEngine
 		public int Number;
 		public Rect Area;
 		public bool Enabled;
+		internal string action;
 	}
 
 	public static class GUI
@@ -58,27 +59,23 @@ namespace UnityEngine
 			drawing.Add(new GUIRecord { Kind = "area", Area = area, Enabled = enabled });
 		}
 
-		// Records the control and hands back what the host did to it, or null.
-		internal static string Control(string kind, string text, bool byCaption)
+		// Records the control, with what the host did to it (or null) in its action.
+		internal static GUIRecord Control(string kind, string text, bool byCaption)
 		{
 			GUIRecord record = new GUIRecord { Kind = kind, Text = text, Enabled = enabled, Number = ++controls };
 			drawing.Add(record);
-			string key = record.Number.ToString(), value;
-			if (!actions.TryGetValue(key, out value) && byCaption && actions.TryGetValue(text, out value))
+			string key = record.Number.ToString();
+			if (!actions.TryGetValue(key, out record.action) && byCaption && actions.TryGetValue(text, out record.action))
 			{
 				key = text;
 			}
-			if (value == null)
+			if (record.action != null)
 			{
-				return null;
+				actions.Remove(key);
+				record.action = enabled ? record.action : null;
+				changed |= enabled;
 			}
-			actions.Remove(key);
-			if (!enabled)
-			{
-				return null;
-			}
-			changed = true;
-			return value;
+			return record;
 		}
 	}
 
@@ -105,12 +102,15 @@ namespace UnityEngine
 
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			return GUI.Control("button", text, true) != null;
+			return GUI.Control("button", text, true).action != null;
 		}
 
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
 		{
-			return GUI.Control(value ? "toggle [on]" : "toggle [off]", text, true) != null ? !value : value;
+			GUIRecord record = GUI.Control("toggle", text, true);
+			value ^= record.action != null;
+			record.Kind = value ? "toggle [on]" : "toggle [off]";
+			return value;
 		}
 
 		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options)
@@ -120,13 +120,16 @@ namespace UnityEngine
 
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
 		{
-			string set = GUI.Control("slider", value.ToString("0.00", CultureInfo.InvariantCulture), false);
-			return set != null ? Mathf.Clamp(float.Parse(set, CultureInfo.InvariantCulture), leftValue, rightValue) : value;
+			GUIRecord record = GUI.Control("slider", null, false);
+			value = record.action != null ? Mathf.Clamp(float.Parse(record.action, CultureInfo.InvariantCulture), leftValue, rightValue) : value;
+			record.Text = value.ToString("0.00", CultureInfo.InvariantCulture);
+			return value;
 		}
 
 		public static string TextField(string text, params GUILayoutOption[] options)
 		{
-			return GUI.Control("text field", text, false) ?? text;
+			GUIRecord record = GUI.Control("text field", text, false);
+			return record.Text = record.action ?? text;
 		}
 	}
 
