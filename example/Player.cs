@@ -86,7 +86,8 @@ public static class Player
 		{
 			return Help;
 		}
-		Application.Step(Frame);
+		// the frame it acts in, then the one that shows what it did
+		Wait(2 * Frame);
 		return "";
 	}
 
