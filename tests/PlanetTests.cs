@@ -193,7 +193,7 @@ public class PlanetTests
 	}
 
 	[Fact]
-	public void PlanetsAreLabelledAndTheSelectedOneRenamed()
+	public void PlanetsAreLabelledUnlessBehindTheStarAndTheSelectedOneRenamed()
 	{
 		Play.NewGame();
 		Planet verdant = Play.Planet("Verdant");
@@ -204,5 +204,14 @@ public class PlanetTests
 		Play.Do("wait 0.1", "type 1 Eden");
 		Assert.Equal("Eden", verdant.name);
 		Assert.Contains("text field: Eden", Play.Screen);
+		// with no planet selected the view turns to the star, which hides the labels behind it
+		Planet cinder = Play.Planet("Cinder");
+		Play.Do("click Hide", "wait 3");
+		cinder.OrbitTime = cinder.OrbitDuration / 4;
+		Play.Do("wait 0.1");
+		int areas = GUI.LastFrame.FindAll(r => r.Kind == "area").Count;
+		cinder.OrbitTime = 0;
+		Play.Do("wait 0.1");
+		Assert.Equal(areas - 1, GUI.LastFrame.FindAll(r => r.Kind == "area").Count);
 	}
 }
