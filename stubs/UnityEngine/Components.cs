@@ -41,21 +41,14 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		public Vector3[] positions = new Vector3[0];
-		public float startWidth = 1, endWidth = 1;
-		public Color startColor = Color.white, endColor = Color.white;
+		public Color endColor = Color.white;
 
 		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-
-		public void SetWidth(float start, float end)
-		{
-			startWidth = start;
-			endWidth = end;
-		}
+		public void SetWidth(float start, float end) { }
 
 		public void SetColors(Color start, Color end)
 		{
-			startColor = start;
 			endColor = end;
 		}
 	}
@@ -121,27 +114,19 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		public int[] triangles = new int[0];
 
-		// Joins the instances' vertices, moved by their matrices, and their triangles into this mesh.
+		// Joins the instances' vertices, moved by their matrices, into this mesh.
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
 		{
-			List<Vector3> joinedVertices = new List<Vector3>();
-			List<int> joinedTriangles = new List<int>();
+			List<Vector3> joined = new List<Vector3>();
 			foreach (CombineInstance instance in combine)
 			{
-				int offset = joinedVertices.Count;
 				foreach (Vector3 vertex in instance.mesh.vertices)
 				{
-					joinedVertices.Add(useMatrices ? instance.transform.MultiplyPoint(vertex) : vertex);
-				}
-				foreach (int index in instance.mesh.triangles)
-				{
-					joinedTriangles.Add(offset + index);
+					joined.Add(useMatrices ? instance.transform.MultiplyPoint(vertex) : vertex);
 				}
 			}
-			vertices = joinedVertices.ToArray();
-			triangles = joinedTriangles.ToArray();
+			vertices = joined.ToArray();
 		}
 	}
 
@@ -164,7 +149,7 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value;
+		internal float time, value;
 
 		public Keyframe(float time, float value)
 		{

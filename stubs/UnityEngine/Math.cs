@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public float x, y;
 
-		public Vector2(float x, float y)
+		internal Vector2(float x, float y)
 		{
 			this.x = x;
 			this.y = y;
@@ -74,7 +74,7 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 
-		public Quaternion(float x, float y, float z, float w)
+		internal Quaternion(float x, float y, float z, float w)
 		{
 			this.x = x;
 			this.y = y;
@@ -269,7 +269,7 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 
-		public Ray(Vector3 origin, Vector3 direction)
+		internal Ray(Vector3 origin, Vector3 direction)
 		{
 			this.origin = origin;
 			this.direction = direction.normalized;
