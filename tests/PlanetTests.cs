@@ -117,6 +117,8 @@ public class PlanetTests
 		Play.Do("wait 0.1");
 		Assert.Equal(float.NegativeInfinity, cinder.BurnETA);
 		Assert.InRange(cinder.Quality, 0, 0.01f);
+		// a single root: the amount reaches zero just as its fall stops
+		Assert.Equal(2f, typeof(Planet).GetMethod("SolveFutureQuad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(terra, new object[] { 0.5f, -2f, 2f }));
 	}
 
 	[Fact]

@@ -269,14 +269,14 @@ public class Planet : MonoBehaviour
         }
 
         float discriminant = b * b - 4 * a * c;
-        if (discriminant < float.Epsilon)
+        if (discriminant < 0)
         {
             return float.NegativeInfinity;
         }
 
         if (Mathf.Abs(discriminant) <= float.Epsilon)
         {
-            solution = -b / a;
+            solution = -b / (2 * a);
             return solution >= 0 ? solution : float.NegativeInfinity;
         }
 
