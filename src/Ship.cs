@@ -63,7 +63,7 @@ public class Ship : MonoBehaviour
 	
 	void Shine()
 	{
-		float Lerp = Mathf.Sin(Time.time * ShineIntensitySpeed * 360) * 0.5f + 0.5f;
+		float Lerp = Mathf.Sin(Time.time * ShineIntensitySpeed * Mathf.PI * 2) * 0.5f + 0.5f;
 		light.intensity = Lerp;
 		if (Star != null)
 		{

@@ -79,13 +79,19 @@ public class ShipTests
 		Assert.Same(verdant, ship.Aim);
 		Assert.True(ship.Population > 0 && ship.Materials > 0 && ship.Science > 0);
 		Assert.InRange(terra.Population, population - ship.Population - 0.5f, population - ship.Population + 0.5f);
+		// the materials take what the population leaves of the hold
+		Assert.InRange(ship.Population * terra.ShipPopulationEncumbrance + ship.Materials * terra.ShipMaterialsEncumbrance, terra.ShipCapacity - 0.5f, terra.ShipCapacity);
 		Assert.Contains("BUILDING SHIP", Play.Screen);
-		float science = ship.Science, carried = ship.Population;
+		float science = ship.Science, carried = ship.Population, shine = ship.light.intensity, step = 0;
 		for (int frames = 0; !ship.Destroyed && frames < 400; frames++)
 		{
 			Play.Do("wait 0.03");
+			step = Mathf.Max(step, Mathf.Abs(ship.light.intensity - shine));
+			shine = ship.light.intensity;
 		}
 		Assert.True(ship.Destroyed);
+		// its light pulses once a second
+		Assert.InRange(step, 0.01f, 0.15f);
 		Assert.Equal(science, verdant.Science, 1);
 		Assert.Equal(carried, verdant.Population, 1);
 		Play.Do("wait 3");

@@ -435,6 +435,7 @@ public class Planet : MonoBehaviour
         ShipScience = Science;
         ShipIndustry = 0;
         ShipPopulation = Mathf.Min(capacityLeft * ShipPopulationFill / ShipPopulationEncumbrance, Population * ShipGlobalFill); // entire population can be removed at once (though it would create instability)
+        capacityLeft -= ShipPopulation * ShipPopulationEncumbrance;
         ShipMaterials = Mathf.Min(capacityLeft * ShipMaterialsFill / ShipMaterialsEncumbrance, Materials * ShipGlobalFill);
 
         // SHIP CONSTRUCTION TIME
