@@ -24,7 +24,8 @@ public class GameCameraTests
 		Play.Do("scroll 0.2");
 		Assert.Equal(0.4f, gameCamera.TargetZoom, 3);
 		Play.Do("wait 3");
-		float distance = verdant.Radius + gameCamera.MinOffset + Mathf.Exp(gameCamera.Zoom * gameCamera.ZoomExp - 1);
+		// the zoom adds no distance at 0: zoomed all the way in, the view stands MinOffset off the surface
+		float distance = verdant.Radius + gameCamera.MinOffset + Mathf.Exp(gameCamera.Zoom * gameCamera.ZoomExp) - 1;
 		Assert.Equal(distance, (gameCamera.transform.position - verdant.transform.position).magnitude, 0);
 	}
 
