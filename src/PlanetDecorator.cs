@@ -97,7 +97,7 @@ public class PlanetDecorator : MonoBehaviour
 		for (int i = Meshes.Count * CombineMeshCount; i < Buildings.Count; i++)
 		{
 			BuildingInternal Building = Buildings[i];
-			float BuildingRatio = (float)i / (Buildings.Count - 1);
+			float BuildingRatio = (float)i / Mathf.Max(Buildings.Count - 1, 1);
 			Graphics.DrawMesh(Template.Mesh, Matrix4x4.TRS(Position + Rotation * Building.Rotation * Building.Position, Rotation * Building.Rotation, Building.Scale), BuildingRatio < Ratio ? Template.ActiveMaterial : Template.InactiveMaterial, 0);
 		}
 	}
