@@ -157,7 +157,7 @@ public class Planet : MonoBehaviour
         }
 
         transform.localScale = Vector3.one * Radius * 2;
-        transform.localPosition = Quaternion.Euler(0, OrbitTime, 0) * Vector3.forward * OrbitRadius;
+        transform.localPosition = Quaternion.Euler(0, OrbitTime / OrbitDuration * 360, 0) * Vector3.forward * OrbitRadius;
         GetComponent<SphereCollider>().radius = 1 + 30 / Radius;
         light.range = Radius * 8;
         TrailRenderer trail = GetComponent<TrailRenderer>();
