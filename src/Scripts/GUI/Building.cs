@@ -37,7 +37,7 @@ public class Building : MonoBehaviour
     {
         var dt = Time.deltaTime;
         transform.localScale = Utils.Damp(transform.localScale, FinalScale, Damping, dt);
-        transform.localPosition = transform.localRotation * Vector3.up * (transform.localScale.y + FinalOffset * 0.5f);
+        transform.localPosition = transform.localRotation * Vector3.up * (FinalOffset + transform.localScale.y * 0.5f);
         if (Time.time > _destroyTime)
             Destroy(this);
     }
