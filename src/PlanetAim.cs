@@ -27,11 +27,11 @@ public class PlanetAim : MonoBehaviour
 			Line.enabled = true;
 			Line.SetVertexCount(Segments);
 			Vector3 StartPosition = Planet.transform.position, EndPosition = Target.transform.position;
-			bool Distance = Planet.ShipAimDistance < Planet.ShipRange, Ready = Planet.ShipCooldown <= 0;
-			Color Color = !Distance ? new Color(1, 0, 0, 0.5f) : !Ready ? Color.yellow : Color.green;
+			bool InRange = Planet.ShipAimDistance < Planet.ShipRange, Ready = Planet.ShipCooldown <= 0;
+			Color Color = !InRange ? new Color(1, 0, 0, 0.5f) : !Ready ? Color.yellow : Color.green;
 			Color StartColor = Color, EndColor = Color;
 			StartColor.a = 0;
-			float Strength = ((float)Planet.ShipScience + (float)Planet.ShipIndustry + (float)Planet.ShipPopulation) / ((float)Planet.Science + (float)Planet.Industry + (float)Planet.Population);
+			float Strength = (Planet.ShipScience + Planet.ShipIndustry + Planet.ShipPopulation) / (Planet.Science + Planet.Industry + Planet.Population);
 			float Width = Mathf.Lerp(MinWidth, Planet.Radius, Strength);
 			Line.SetWidth(Width, Width);
 			Line.SetColors(StartColor, EndColor);
