@@ -90,7 +90,7 @@ public class PlanetDecorator : MonoBehaviour
 		Quaternion Rotation = Planet.transform.rotation;
 		for (int i = 0; i < Meshes.Count; i++)
 		{
-			float BuildingRatio = (float)((i + 0.5f) * CombineMeshCount) / (Buildings.Count - 1);
+			float BuildingRatio = (i + 0.5f) * CombineMeshCount / (Buildings.Count - 1);
 			Mesh CombinedMesh = Meshes[i];
 			Graphics.DrawMesh(CombinedMesh, Matrix4x4.TRS(Position, Rotation, Vector3.one), BuildingRatio < Ratio ? Template.ActiveMaterial : Template.InactiveMaterial, 0);
 		}

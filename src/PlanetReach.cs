@@ -21,14 +21,14 @@ public class PlanetReach : MonoBehaviour
 		}
 		else
 		{
-			bool Burned = Planet.Population <= 0;
+			bool Deserted = Planet.Population <= 0;
 			Line.enabled = true;
 			Line.SetVertexCount(Segments);
-			Color Color = !Burned ? Planet.ShipColor : Color.white * 0.25f;
+			Color Color = !Deserted ? Planet.ShipColor : Color.white * 0.25f;
 			Color StartColor = Color, EndColor = Color;
 			StartColor.a = 0;
 			Line.SetColors(StartColor, EndColor);
-			float Radius = !Burned ? Planet.ShipRange : Planet.Radius + 20;
+			float Radius = !Deserted ? Planet.ShipRange : Planet.Radius + 20;
 			Vector3 Position = Planet.transform.position;
 			for (int i = 0; i < Segments; i++)
 			{

@@ -63,8 +63,8 @@ public class Ship : MonoBehaviour
 	
 	void Shine()
 	{
-		float Lerp = Mathf.Sin(Time.time * ShineIntensitySpeed * Mathf.PI * 2) * 0.5f + 0.5f;
-		light.intensity = Lerp;
+		float Intensity = Mathf.Sin(Time.time * ShineIntensitySpeed * Mathf.PI * 2) * 0.5f + 0.5f;
+		light.intensity = Intensity;
 		if (Star != null)
 		{
 			light.range = BaseShineRadius + Mathf.Max((transform.position - Star.transform.position).magnitude - Star.Radius * Star.AttractRadiusMultiplier, 0) * ShineRadiusMultiplier;
