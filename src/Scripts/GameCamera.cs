@@ -93,10 +93,10 @@ public class GameCamera : MonoBehaviour
         transform.rotation = Utils.Damp(transform.rotation, TargetRotation, 0.1f, dt);
 
         if (mouseOver)
-            TargetZoom = Mathf.Clamp01(TargetZoom + -Input.GetAxis("Mouse ScrollWheel") * ZoomSpeed);
+            TargetZoom = Mathf.Clamp01(TargetZoom - Input.GetAxis("Mouse ScrollWheel") * ZoomSpeed);
 
         Zoom = Utils.Damp(Zoom, TargetZoom, 0.2f, dt);
-        float distance = Mathf.Exp((Zoom) * ZoomExp) - 1.0f;
+        float distance = Mathf.Exp(Zoom * ZoomExp) - 1.0f;
 
         PositionDamping = Utils.Damp(PositionDamping, 0.0f, 0.1f, dt);
 
