@@ -210,14 +210,7 @@ public class Tutorial : MonoBehaviour
 
 		GUI.skin	= GameCamera.GUISkin;
 
-		Color oldColor	= GUI.color;
-
-		int width	= Width;
-		int height	= Height;
-
-		GUI.color = oldColor;
-
-		Rect rect		= new Rect(Screen.width * 0.5f - width * 0.5f, Screen.height * 0.5f - height * 0.5f, width, height);
+		Rect rect		= new Rect(Screen.width * 0.5f - Width * 0.5f, Screen.height * 0.5f - Height * 0.5f, Width, Height);
 		GUILayout.BeginArea(rect, GUI.skin.box);
 
 		if (Event.current.type == EventType.Layout)
@@ -230,7 +223,7 @@ public class Tutorial : MonoBehaviour
 		GUILayout.EndHorizontal();
 		GUILayout.Space(10);
 
-		_scroll	=  GUILayout.BeginScrollView(_scroll, new GUILayoutOption[0]);
+		_scroll	=  GUILayout.BeginScrollView(_scroll);
 		Pages[CurrentPage-1].Display();
 		GUILayout.EndScrollView();
 

@@ -39,10 +39,7 @@ public class EndScreen : MonoBehaviour
         GUI.depth = -2;
         GUI.skin = GameCamera.GUISkin;
         var prevColor = GUI.color;
-        float width = Width;
-        float height = Height;
-        GUI.color = prevColor;
-        Rect rect = new Rect(Screen.width * 0.5f - width * 0.5f, Screen.height * 0.5f - height * 0.5f, width, height);
+        Rect rect = new Rect(Screen.width * 0.5f - Width * 0.5f, Screen.height * 0.5f - Height * 0.5f, Width, Height);
         GUILayout.BeginArea(rect, GUI.skin.box);
         if (Event.current.type == EventType.Layout)
         {
@@ -56,7 +53,7 @@ public class EndScreen : MonoBehaviour
 
         _scroll = GUILayout.BeginScrollView(_scroll);
 
-        const float valueWidth = 150.0f;
+        const float labelWidth = 150.0f;
         const float amountWidth = 140.0f;
         const float multiplierWidth = 60.0f;
         GUILayout.Label("You gather your resources into huge ships and leave the star system in an attempt to bring life elsewhere...");
@@ -67,19 +64,19 @@ public class EndScreen : MonoBehaviour
         GUILayout.TextField(String.Format("{0:0}", Score));
         GUI.color = Planet.ScienceColor;
         GUILayout.BeginHorizontal();
-        GUILayout.Label("Science level", GUILayout.Width(valueWidth));
+        GUILayout.Label("Science level", GUILayout.Width(labelWidth));
         GUILayout.Label(Planet.DisplayAmount(Science), "value", GUILayout.Width(amountWidth));
         GUILayout.Label(String.Format("x{0}", ScienceMultiplier), "value", GUILayout.Width(multiplierWidth));
         GUILayout.EndHorizontal();
         GUI.color = Planet.PopulationColor;
         GUILayout.BeginHorizontal();
-        GUILayout.Label("Population", GUILayout.Width(valueWidth));
+        GUILayout.Label("Population", GUILayout.Width(labelWidth));
         GUILayout.Label(Planet.DisplayAmount(Population), "value", GUILayout.Width(amountWidth));
         GUILayout.Label(String.Format("x{0}", PopulationMultiplier), "value", GUILayout.Width(multiplierWidth));
         GUILayout.EndHorizontal();
         GUI.color = Planet.MaterialsColor;
         GUILayout.BeginHorizontal();
-        GUILayout.Label("Materials", GUILayout.Width(valueWidth));
+        GUILayout.Label("Materials", GUILayout.Width(labelWidth));
         GUILayout.Label(Planet.DisplayAmount(Materials), "value", GUILayout.Width(amountWidth));
         GUILayout.Label(String.Format("x{0}", MaterialsMultiplier), "value", GUILayout.Width(multiplierWidth));
         GUILayout.EndHorizontal();
@@ -91,19 +88,19 @@ public class EndScreen : MonoBehaviour
         GUILayout.TextField(String.Format("{0:0}", BestScore));
         GUI.color = Planet.ScienceColor;
         GUILayout.BeginHorizontal();
-        GUILayout.Label("Science level", GUILayout.Width(valueWidth));
+        GUILayout.Label("Science level", GUILayout.Width(labelWidth));
         GUILayout.Label(Planet.DisplayAmount(BestScience), "value", GUILayout.Width(amountWidth));
         GUILayout.Label(String.Format("x{0}", ScienceMultiplier), "value", GUILayout.Width(multiplierWidth));
         GUILayout.EndHorizontal();
         GUI.color = Planet.PopulationColor;
         GUILayout.BeginHorizontal();
-        GUILayout.Label("Population", GUILayout.Width(valueWidth));
+        GUILayout.Label("Population", GUILayout.Width(labelWidth));
         GUILayout.Label(Planet.DisplayAmount(BestPopulation), "value", GUILayout.Width(amountWidth));
         GUILayout.Label(String.Format("x{0}", PopulationMultiplier), "value", GUILayout.Width(multiplierWidth));
         GUILayout.EndHorizontal();
         GUI.color = Planet.MaterialsColor;
         GUILayout.BeginHorizontal();
-        GUILayout.Label("Materials", GUILayout.Width(valueWidth));
+        GUILayout.Label("Materials", GUILayout.Width(labelWidth));
         GUILayout.Label(Planet.DisplayAmount(BestMaterials), "value", GUILayout.Width(amountWidth));
         GUILayout.Label(String.Format("x{0}", MaterialsMultiplier), "value", GUILayout.Width(multiplierWidth));
         GUILayout.EndHorizontal();
