@@ -398,8 +398,7 @@ public class Planet : MonoBehaviour
         float allocatedMaterialsConsumed = Mathf.Min(Materials, AllocateMaterialsSpeed * dt);
         Materials -= allocatedMaterialsConsumed;
 
-        float newAllocatedMaterialsSpeed = Utils.Damp(AllocatedMaterialsSpeed, allocatedMaterialsConsumed / dt, DisplayDamping, dt);
-        AllocatedMaterialsSpeed = newAllocatedMaterialsSpeed;
+        AllocatedMaterialsSpeed = Utils.Damp(AllocatedMaterialsSpeed, allocatedMaterialsConsumed / dt, DisplayDamping, dt);
 
         float newMaterialsSpeed = Utils.Damp(MaterialsSpeed, (newMaterials - allocatedMaterialsConsumed - materialsConsumed) / dt, DisplayDamping, dt);
         MaterialsAcceleration = Utils.Damp(MaterialsAcceleration, (newMaterialsSpeed - MaterialsSpeed) / dt, DisplayDamping, dt);
@@ -715,7 +714,6 @@ public class Planet : MonoBehaviour
         float firstColumnWidth = 220;
         float labelWidth = 100;
         float valueWidth = 96;
-        Star star = Star;
         if (Destroyed)
         {
             return;
@@ -933,7 +931,6 @@ public class Planet : MonoBehaviour
                 }
                 GUILayout.FlexibleSpace();
                 GUILayout.EndVertical();
-                GUI.color = ShipColor;
                 GUI.color = ScienceColor;
                 GUILayout.BeginHorizontal();
                 GUI.enabled = false;
@@ -1033,11 +1030,11 @@ public class Planet : MonoBehaviour
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         GUILayout.Label("Sun radius", GUILayout.Width(labelWidth));
-        GUILayout.Label(star.Radius.ToString("F2"), "value", GUILayout.Width(valueWidth));
+        GUILayout.Label(Star.Radius.ToString("F2"), "value", GUILayout.Width(valueWidth));
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         GUILayout.Label("Expansion", GUILayout.Width(labelWidth));
-        GUILayout.Label(DisplaySpeed(star.ExpansionSpeed), "value", GUILayout.Width(valueWidth));
+        GUILayout.Label(DisplaySpeed(Star.ExpansionSpeed), "value", GUILayout.Width(valueWidth));
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
         GUI.enabled = !Evacuated;
