@@ -559,10 +559,10 @@ public class Planet : MonoBehaviour
         Population = 0;
         Materials = 0;
 
-        Vector3 dir = transform.position;
-        Quaternion orbitDirection = Quaternion.LookRotation(dir.normalized) * Quaternion.Euler(0, 90 * Mathf.Sign(OrbitDuration), 0); // left handed planet rotation goes counterclockwise
+        Vector3 position = transform.position;
+        Quaternion orbitDirection = Quaternion.LookRotation(position.normalized) * Quaternion.Euler(0, 90 * Mathf.Sign(OrbitDuration), 0); // left handed planet rotation goes counterclockwise
         float orbitSpeed = Mathf.PI * OrbitRadius * 2 / Mathf.Abs(OrbitDuration);
-        ship.FlightStartPosition = dir + orbitDirection * Vector3.forward * Radius;
+        ship.FlightStartPosition = position + orbitDirection * Vector3.forward * Radius;
         ship.PerceivedVelocity = orbitDirection * Vector3.forward * (orbitSpeed + 5);
         GameObject shipContainer = GameObject.Find("Ships");
         if (shipContainer != null) {
@@ -587,10 +587,10 @@ public class Planet : MonoBehaviour
         Population -= ShipPopulation;
         Materials -= ShipMaterials;
 
-        Vector3 dir = transform.position;
-        Vector3 dif = ShipAim.transform.position - dir;
+        Vector3 position = transform.position;
+        Vector3 dif = ShipAim.transform.position - position;
         Vector3 ship_dir = dif.normalized;
-        ship.FlightStartPosition = dir + ship_dir * Radius;
+        ship.FlightStartPosition = position + ship_dir * Radius;
         ship.PerceivedVelocity = ship_dir;
         ship.FlightSpeed = 1f / Mathf.Lerp(ShipMinFlightDuration, ShipMaxFlightDuration, Mathf.Clamp01(1 / (1 + Science * ShipFlightDurationExp)));
         ShipCooldown = 1;
@@ -667,7 +667,7 @@ public class Planet : MonoBehaviour
 
         Vector2 positionOnScreen = GUIUtility.ScreenToGUIPoint(Camera.main.WorldToScreenPoint(planetEdge));
         positionOnScreen.y = Screen.height - positionOnScreen.y;
-        float none = 0.0001f;
+        float minAmountToDisplay = 0.0001f;
         GUILayout.BeginArea(new Rect(positionOnScreen.x, positionOnScreen.y, 100, 70));
         GUILayout.BeginHorizontal();
         GUILayout.BeginVertical();
@@ -692,7 +692,7 @@ public class Planet : MonoBehaviour
             GUILayout.Label(DisplayAmount(Materials), "gameLabel");
         }
         GUI.color = ResourcesColor;
-        GUILayout.Label(Resources > none ? DisplayAmount(Resources) : "-", "gameLabel");
+        GUILayout.Label(Resources > minAmountToDisplay ? DisplayAmount(Resources) : "-", "gameLabel");
         GUILayout.EndVertical();
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
