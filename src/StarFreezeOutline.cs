@@ -10,8 +10,6 @@ public class StarFreezeOutline : MonoBehaviour
 	void Update()
 	{
 		Star Star = transform.parent.GetComponent<Star>();
-		Color Color = light.color;
-		light.color = Color;
 		light.range = Star.Radius * Star.FreezeRadiusMultiplier * 2;
 	}
 }
